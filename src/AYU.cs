@@ -38,6 +38,13 @@ namespace UHF_Reader_Application
             this.Set();
         }
         /// <summary>
+        /// Create reader parameter set of specified model
+        /// </summary>
+        public AYU(eAYU xAYU)
+        {
+            this.Set(xAYU);
+        }
+        /// <summary>
         /// Reset all reader parameters
         /// </summary>
         private void Set()
@@ -112,7 +119,7 @@ namespace UHF_Reader_Application
         /// <param name="xAYU">model</param>
         /// <param name="xWorkMode">working mode</param>
         /// <returns></returns>
-        public static int GetTagType(SerialPort ComPort, eAYU xAYU, byte xWorkMode)
+        public static int GetTagType(SerialPort ComPort, eAYU xAYU, ref byte xWorkMode)
         {
             byte[] outbuff = new byte[6];
             byte[] bRet = new byte[6];
@@ -127,14 +134,14 @@ namespace UHF_Reader_Application
                         // The check byte is filled into index 5 after the frame is built, since it
                         // covers bytes 0 to 4.
                         outbuff = new byte[] { 0x0A, 0xFF, 0x03, 0x24, 0x62, 0x00 };
-                        outbuff[5] = CalCRC(outbuff);
+                        outbuff[5] = FrameChecksum.CalCRC(outbuff);
                         bRet = new byte[6];
                          break;
                     }
                 case eAYU.AYU910:
                     {
                         outbuff = new byte[] { 0x0A, 0xFF, 0x03, 0x24, 0x82, 0x00 };
-                        outbuff[5] = CalCRC(outbuff);
+                        outbuff[5] = FrameChecksum.CalCRC(outbuff);
                         bRet = new byte[6];
                         break;
                     }
@@ -161,11 +168,19 @@ namespace UHF_Reader_Application
         /// <summary>
         /// Query working mode
         /// </summary>
+        /// <param name="ComPort">serial port</param>
         /// <param name="xAYU">model</param>
         /// <param name="xWorkMode">working mode</param>
         /// <returns></returns>
-        public static int GetWorkMode(eAYU xAYU, byte xWorkMode)
+        public static int GetWorkMode(SerialPort ComPort, eAYU xAYU, ref byte xWorkMode)
         {
+            // The tag type query reads back the working mode byte, so the same query is sent.
+            if (GetTagType(ComPort, xAYU, ref xWorkMode) != 0)
+            {
+                LastResult = "Query working mode failed!";
+                return 1;
+            }
+            LastResult = "Query working mode successful!";
             return 0;
         }
 

@@ -152,10 +152,10 @@ namespace UHF_Reader_Application
             // The reply is read only after waiting iDelay milliseconds, so iDelay must be long
             // enough for the reader to answer.
             Thread.Sleep(iDelay);
-            ComPort.Read(bRet, 0, 6);
-            // A reply counts as good only when it starts with 0x0B and byte 3 is zero. Any other
-            // reply sets the failure message and returns 1.
-            if (bRet[3] != 0x00 || bRet[0] != 0x0B)
+            int iRead = ComPort.Read(bRet, 0, 6);
+            // A reply counts as good only when all 6 bytes arrived, it starts with 0x0B and byte 3
+            // is zero. Any other reply sets the failure message and returns 1.
+            if (iRead != 6 || bRet[3] != 0x00 || bRet[0] != 0x0B)
             {
                 LastResult = "Query tag type failed!";
                 return 1;

@@ -117,9 +117,9 @@ namespace UHF_Reader_Application
         /// </summary>
         /// <param name="ComPort">serial port</param>
         /// <param name="xAYU">model</param>
-        /// <param name="xWorkMode">working mode</param>
+        /// <param name="xTagType">tag type</param>
         /// <returns></returns>
-        public static int GetTagType(SerialPort ComPort, eAYU xAYU, ref byte xWorkMode)
+        public static int GetTagType(SerialPort ComPort, eAYU xAYU, ref byte xTagType)
         {
             byte[] outbuff = new byte[6];
             byte[] bRet = new byte[6];
@@ -160,7 +160,7 @@ namespace UHF_Reader_Application
                 LastResult = "Query tag type failed!";
                 return 1;
             }
-            xWorkMode = bRet[4];
+            xTagType = bRet[4];
             LastResult = "Query tag type successful!";
             return 0;
         }

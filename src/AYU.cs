@@ -135,14 +135,12 @@ namespace UHF_Reader_Application
                         // covers bytes 0 to 4.
                         outbuff = new byte[] { 0x0A, 0xFF, 0x03, 0x24, 0x62, 0x00 };
                         outbuff[5] = FrameChecksum.CalCRC(outbuff);
-                        bRet = new byte[6];
                          break;
                     }
                 case eAYU.AYU910:
                     {
                         outbuff = new byte[] { 0x0A, 0xFF, 0x03, 0x24, 0x82, 0x00 };
                         outbuff[5] = FrameChecksum.CalCRC(outbuff);
-                        bRet = new byte[6];
                         break;
                     }
             }

@@ -1,5 +1,4 @@
 using System;
-using System.IO.Ports;
 
 namespace UHF_Reader_Application
 {
@@ -13,7 +12,6 @@ namespace UHF_Reader_Application
         public static byte CalCRC(byte[] inbyte)
         {
             Int32 CalCheck = 0;                           //Check added result
-            byte OutByte;                                //Varaible return addition(low byte valid)
 
             // Sums bytes 0 through inbyte[2]+1, so the length byte at index 2 counts the bytes
             // after it up to, but not including, the check byte. The array must hold at least
@@ -28,9 +26,7 @@ namespace UHF_Reader_Application
             CalCheck = 0xFFFF - CalCheck;   //Reverse
             CalCheck++;                     //Add 1
 
-            OutByte = Convert.ToByte(CalCheck & 0xff);
-
-            return OutByte;
+            return Convert.ToByte(CalCheck & 0xff);
         }
 
     }

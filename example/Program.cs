@@ -13,7 +13,7 @@ namespace UHF_Reader_Application
         /// </summary>
         static void Main(string[] args)
         {
-            eAYU xModel = (eAYU)Enum.Parse(typeof(eAYU), args[1]);
+            eAYU xModel = Enum.Parse<eAYU>(args[1]);
             AYU xAYU = new AYU(xModel);
             SerialPort ComPort = new SerialPort(args[0]);
             ComPort.Open();
